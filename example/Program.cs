@@ -1,8 +1,5 @@
 // Does Unity's part for the scripts in src/: builds each scene's objects with the values a designer
 // sets in the inspector, then runs frames and clicks read from standard input, one command a line.
-using System;
-using System.Linq;
-using System.Threading;
 using UnityEngine;
 
 const float frame = 0.02f;

@@ -1,8 +1,6 @@
 // Stand-ins for the Android ad and utility plug-ins that src/AdManager.cs calls (ChartboostAndroid,
 // AdMobAndroid, EtceteraAndroid): there is no ad service here, so each call prints one line naming
 // it and its arguments.
-using System;
-using System.Linq;
 
 static class Plugin
 {

@@ -1,14 +1,8 @@
 // Stand-in for the Unity engine (namespace UnityEngine): only the members that src/ calls, plus
 // Engine.Frame and Engine.Click for a host that runs the frames. There is no screen: what a player
 // would see or hear prints one line to standard output.
-using System;
 using System.Collections;
-using System.Collections.Generic;
-using System.IO;
-using System.Linq;
-using System.Net.Http;
 using System.Reflection;
-using System.Threading.Tasks;
 
 namespace UnityEngine
 {
@@ -337,7 +331,6 @@ namespace UnityEngine
 		public Texture2D texture => new Texture2D(url, bytes ?? new byte[0]);
 	}
 
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public class RequireComponent : Attribute
 	{
 		public RequireComponent(Type requiredComponent) { }

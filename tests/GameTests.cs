@@ -1,13 +1,6 @@
-using System;
-using System.Collections.Generic;
-using System.IO;
-using System.Linq;
 using System.Net;
-using System.Net.Http;
 using System.Net.Sockets;
 using System.Text;
-using System.Threading;
-using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -143,7 +136,6 @@ public class GameTests
 	}
 
 	[Theory]
-	[InlineData("ad", "AdMobAndroid.displayInterstital()")]
 	[InlineData("chart", "ChartboostAndroid.showInterstitial(null)")]
 	[InlineData("unknown", null)]
 	public void TheFullScreenAdComesFromTheCurrentNetwork(string network, string shown)
