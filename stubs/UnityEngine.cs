@@ -273,6 +273,7 @@ namespace UnityEngine
 		{
 			Console.WriteLine("LoadLevel " + name);
 			GameObject.all.RemoveAll(g => !g.keep);
+			RenderSettings.fog = false;
 			scenes[name]();
 		}
 	}
