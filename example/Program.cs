@@ -12,11 +12,11 @@ T Add<T>(string name, float x, float y, float z) where T : Component
 	return go.AddComponent<T>();
 }
 
-void Button<T>(string name, float x, float y) where T : Component
+T Button<T>(string name, float x, float y) where T : Component
 {
 	Add<MeshRenderer>(name, x, y, 0);
 	Add<Collider>(name, x, y, 0).transform.localScale = new Vector3(2, 1, 1);
-	Add<T>(name, x, y, 0);
+	return Add<T>(name, x, y, 0);
 }
 
 Application.scenes["Splash"] = () =>
@@ -33,8 +33,8 @@ Application.scenes["Splash"] = () =>
 Application.scenes["Accueil"] = () =>
 {
 	Add<Camera>("UICamera", 0, 0, -10).gameObject.tag = "MainCamera";
-	Button<BtPromo>("BtPromo", 0, 2);
-	GameObject.Find("BtPromo").GetComponent<BtPromo>().mRend = GameObject.Find("BtPromo").GetComponent<MeshRenderer>();
+	var promo = Button<BtPromo>("BtPromo", 0, 2);
+	promo.mRend = (MeshRenderer)promo.renderer;
 	Button<BtShowAd>("BtShowAd", -4, -2);
 	Button<BtShowAppWall>("BtShowAppWall", 0, -2);
 	Button<BtWebView>("BtWebView", 4, -2);

@@ -41,7 +41,7 @@ namespace UnityEngine
 	{
 		public GameObject gameObject;
 		public override string name { get => gameObject.name; set => gameObject.name = value; }
-		public bool alive => GameObject.all.Contains(gameObject);
+		internal bool alive => GameObject.all.Contains(gameObject);
 		public Transform transform => gameObject.transform;
 		public Camera camera => gameObject.camera;
 		public Renderer renderer => gameObject.renderer;
