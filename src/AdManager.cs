@@ -40,7 +40,7 @@ public class AdManager : MonoBehaviour{
 	public virtual IEnumerator  GetDistantConfig (){
 		WWW www = new WWW (ServerPath+GameID);
 		yield return www;
-		if(www.error == null)
+		if(www.error == null && www.text.Split(new string[]{"###"},System.StringSplitOptions.None).Length > 5)
 		{
 			Debug.Log("J'air récupérer les data serveur");
 			var ts= www.text;
@@ -52,7 +52,7 @@ public class AdManager : MonoBehaviour{
 			AutoPromoPicture=arr[2];
 			CurrentAdNetwork=arr[3];
 			ModeAgressif=arr[4];
-			Delayvar = float.Parse(arr[5]);
+			Delayvar = float.Parse(arr[5], System.Globalization.CultureInfo.InvariantCulture);
 			Debug.Log("Je suis en mode agressif ?"+ModeAgressif);
 			
 			StartCoroutine(loadDistantPromoPic());		
@@ -78,6 +78,7 @@ public class AdManager : MonoBehaviour{
 			Debug.Log("texture Chargée");
 	} else {
 			Debug.Log("Erreur Chargement TEXTURE");
+			hasNetwork=false;
 	}
 	}	
 	

@@ -23,7 +23,7 @@ public class BtPromo : MonoBehaviour{
 			
 		
 		
-		if(AdManager.hasNetwork)
+		if(AdManager.hasNetwork && AdManager.loadedtexture != null && AdManager.loadedtexture.isDone)
 		{
 			mRend.material.mainTexture=AdManager.loadedtexture.texture;
 			Debug.Log ("Network Loading External promo pic");

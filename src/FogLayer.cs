@@ -5,13 +5,15 @@ using UnityEngine;
 [UnityEngine.AddComponentMenu("Rendering/Fog Layer")]
 public class FogLayer : MonoBehaviour{
 	public bool fogOrNot;
+	private bool revertFogState;
 	
 	public virtual void  OnPreRender (){
+		revertFogState = RenderSettings.fog;
 		RenderSettings.fog = fogOrNot;
 	}
 	
 	public virtual void  OnPostRender (){
-		RenderSettings.fog = fogOrNot;
+		RenderSettings.fog = revertFogState;
 	}
 	
 	public virtual void  Main (){

@@ -109,16 +109,7 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
-		public int width = 8, height = 8;
-		public Texture2D(string name, byte[] data)
-		{
-			this.name = name;
-			if (data.Length > 24 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G')
-			{
-				width = data[16] << 24 | data[17] << 16 | data[18] << 8 | data[19];
-				height = data[20] << 24 | data[21] << 16 | data[22] << 8 | data[23];
-			}
-		}
+		public Texture2D(string name) => this.name = name;
 	}
 
 	// A screen-space picture: pixelInset is its rectangle in screen pixels.
@@ -300,7 +291,7 @@ namespace UnityEngine
 		public static Object Load(string path)
 		{
 			var file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".png");
-			return File.Exists(file) ? new Texture2D(path, File.ReadAllBytes(file)) : null;
+			return File.Exists(file) ? new Texture2D(path) : null;
 		}
 	}
 
@@ -329,7 +320,7 @@ namespace UnityEngine
 		}
 		public bool isDone => task.IsCompleted;
 		public string text => bytes == null ? "" : System.Text.Encoding.UTF8.GetString(bytes);
-		public Texture2D texture => new Texture2D(url, bytes ?? new byte[0]);
+		public Texture2D texture => new Texture2D(url);
 	}
 
 	public class RequireComponent : Attribute

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -88,6 +89,9 @@ public class GameTests
 	[Fact]
 	public void AdManagerFetchesItsConfigThenInitsTheNetworks()
 	{
+		var comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+		(comma.NumberFormat.NumberDecimalSeparator, comma.NumberFormat.NumberGroupSeparator) = (",", ".");
+		CultureInfo.CurrentCulture = comma;
 		var asked = ServeThroughProxy("7###market://details?id=boat###dorrara.example/promo.png###chart###1###2.5");
 		Add<AdManager>("AdManager").GameID = 7;
 		Until(() => Printed.Contains("texture Chargée"));
@@ -100,13 +104,15 @@ public class GameTests
 		var promo = Add<BtPromo>("BtPromo");
 		promo.mRend = Add<MeshRenderer>("BtPromo");
 		Run(0.02f);
-		Assert.Equal(8, ((Texture2D)promo.mRend.material.mainTexture).width);
 		Assert.Equal("http://dorrara.example/promo.png", promo.mRend.material.mainTexture.name);
 	}
 
-	[Fact]
-	public void WithoutTheServerTheDefaultsAreUsed()
+	[Theory]
+	[InlineData(null)]
+	[InlineData("7###market://details?id=boat")]
+	public void WithoutTheServerOrAFullReplyTheDefaultsAreUsed(string reply)
 	{
+		if (reply != null) ServeThroughProxy(reply);
 		var manager = Add<AdManager>("AdManager");
 		(manager.defaultAdNetwork, manager.defaultMarketUrl) = ("ad", "market://default");
 		Until(() => Printed.Contains("Init Admob"));
@@ -145,10 +151,12 @@ public class GameTests
 		Assert.Equal(shown, Printed.Split('\n').FirstOrDefault(line => line.Contains("Android.")));
 	}
 
-	[Fact]
-	public void BtPromoShowsTheDefaultPictureOfflineAndAClickOpensTheMarket()
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void BtPromoShowsTheDefaultPictureUntilItsOwnHasComeAndAClickOpensTheMarket(bool hasNetwork)
 	{
-		(AdManager.hasNetwork, AdManager.AutoPromoMarketUrl) = (false, "market://details?id=boat");
+		(AdManager.hasNetwork, AdManager.AutoPromoMarketUrl) = (hasNetwork, "market://details?id=boat");
 		var promo = (BtPromo)Button(typeof(BtPromo));
 		promo.mRend = Add<MeshRenderer>("Button");
 		Engine.Click(400, 240, 0.02f);
@@ -260,7 +268,7 @@ public class GameTests
 	[Fact]
 	public void EachCameraRendersWithItsOwnFog()
 	{
-		foreach (var fog in new[] { true, false })
+		foreach (var fog in new[] { false, true })
 		{
 			Add<Camera>("Camera " + fog);
 			Add<FogLayer>("Camera " + fog).fogOrNot = fog;
@@ -269,6 +277,7 @@ public class GameTests
 		Run(0.02f);
 		Assert.True(GameObject.Find("Camera True").GetComponent<FogProbe>().fog);
 		Assert.False(GameObject.Find("Camera False").GetComponent<FogProbe>().fog);
+		Assert.False(RenderSettings.fog);
 	}
 
 	[Fact]
