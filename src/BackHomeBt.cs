@@ -17,8 +17,8 @@ public class BackHomeBt : MonoBehaviour{
 				{
 					var newalpha = 0.35f;
 					Color tempColor = guiTexture.color;
-					float _1 = tempColor.a = newalpha;
-					Color _2 = guiTexture.color = tempColor;
+					tempColor.a = newalpha;
+					guiTexture.color = tempColor;
 						Time.timeScale = 1;
 					Application.LoadLevel("Accueil");
 

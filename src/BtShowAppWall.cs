@@ -46,12 +46,12 @@ public class BtShowAppWall : MonoBehaviour{
 		yield return new WaitForSeconds(0.5f);
 		var newx = transform.localScale.x + 0.08f;
 		Vector3 tempcale = transform.localScale;
-		float _1 = tempcale.x = newx;
-		Vector3 _2 = transform.localScale = tempcale;
+		tempcale.x = newx;
+		transform.localScale = tempcale;
 		var newz = transform.localScale.z + 0.08f;
 		Vector3 tempdz = transform.localScale;
-		float _3 = tempdz.z = newz;
-		Vector3 _4 = transform.localScale = tempdz;
+		tempdz.z = newz;
+		transform.localScale = tempdz;
 		hasClicked = false;
 	}
 	
@@ -60,12 +60,12 @@ public class BtShowAppWall : MonoBehaviour{
 			Debug.Log("BOUTON OfferWall");
 			var newx = transform.localScale.x - 0.08f;
 		Vector3 tempcale = transform.localScale;
-		float _1 = tempcale.x = newx;
-		Vector3 _2 = transform.localScale = tempcale;
+		tempcale.x = newx;
+		transform.localScale = tempcale;
 	var newz = transform.localScale.z - 0.08f;
 		Vector3 tempdz = transform.localScale;
-		float _3 = tempdz.z = newz;
-		Vector3 _4 = transform.localScale = tempdz;
+		tempdz.z = newz;
+		transform.localScale = tempdz;
 			AdManager.ShowAppWall();
 			StartCoroutine(rescale());
 			hasClicked = true;

@@ -40,12 +40,12 @@ public class BtWebView : MonoBehaviour{
 		yield return new WaitForSeconds(0.5f);
 		var newx = transform.localScale.x + 0.08f;
 		Vector3 tempcale = transform.localScale;
-		float _1 = tempcale.x = newx;
-		Vector3 _2 = transform.localScale = tempcale;
+		tempcale.x = newx;
+		transform.localScale = tempcale;
 		var newz = transform.localScale.z + 0.08f;
 		Vector3 tempdz = transform.localScale;
-		float _3 = tempdz.z = newz;
-		Vector3 _4 = transform.localScale = tempdz;
+		tempdz.z = newz;
+		transform.localScale = tempdz;
 		hasClicked = false;
 	}
 	
@@ -54,12 +54,12 @@ public class BtWebView : MonoBehaviour{
 			Debug.Log("BOUTON Show Ads");
 			var newx = transform.localScale.x - 0.08f;
 		Vector3 tempcale = transform.localScale;
-		float _1 = tempcale.x = newx;
-		Vector3 _2 = transform.localScale = tempcale;
+		tempcale.x = newx;
+		transform.localScale = tempcale;
 	var newz = transform.localScale.z - 0.08f;
 		Vector3 tempdz = transform.localScale;
-		float _3 = tempdz.z = newz;
-		Vector3 _4 = transform.localScale = tempdz;
+		tempdz.z = newz;
+		transform.localScale = tempdz;
 			AdManager.showWebView();
 			StartCoroutine(rescale());
 			hasClicked = true;

@@ -12,8 +12,8 @@ public class FadeToLogo : MonoBehaviour{
 		LogoRenderer = gameObject.GetComponent(typeof(MeshRenderer)) as MeshRenderer;
 		var alpha = 0;
 		Color tempFade = LogoRenderer.material.color;
-		float _1458 = tempFade.a=alpha;
-		Color _1459 = LogoRenderer.material.color = tempFade;
+		tempFade.a=alpha;
+		LogoRenderer.material.color = tempFade;
 		InvokeRepeating("fadeLogo",delay,0.01f);
 		yield return new WaitForSeconds(delay);
 		AudioSource.PlayClipAtPoint(djingle,new Vector3(0,0,0)) ;
@@ -23,8 +23,8 @@ public class FadeToLogo : MonoBehaviour{
 		if(LogoRenderer.material.color.a<1){
 			var alpha = LogoRenderer.material.color.a+0.01f;
 			Color tempFade = LogoRenderer.material.color;
-			float _1458 = tempFade.a=alpha;
-			Color _1459 = LogoRenderer.material.color = tempFade;
+			tempFade.a=alpha;
+			LogoRenderer.material.color = tempFade;
 		} else {
 			CancelInvoke("fadeLogo");
 			StartCoroutine (loadHome ());
