@@ -16,7 +16,7 @@ public class FadeToLogo : MonoBehaviour{
 		LogoRenderer.material.color = tempFade;
 		InvokeRepeating("fadeLogo",delay,0.01f);
 		yield return new WaitForSeconds(delay);
-		AudioSource.PlayClipAtPoint(djingle,new Vector3(0,0,0)) ;
+		AudioSource.PlayClipAtPoint(djingle,Vector3.zero) ;
 	}
 	
 	public virtual void  fadeLogo (){
