@@ -25,6 +25,7 @@ public class GameTests
 		Application.platform = RuntimePlatform.LinuxPlayer;
 		Application.scenes["Accueil"] = () => new GameObject("Home");
 		Time.timeScale = 1;
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		AdManager.hasNetwork = true;
 		AdManager.loadedtexture = null;
 		HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:1");
